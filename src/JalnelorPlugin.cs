@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.AutoCAD.ApplicationServices.Core;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.Windows;
+using Autodesk.AutoCAD.Ribbon;
+using AcAp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
+
+namespace TCADRIB
+{
+    /// <summary>
+    /// Entry point AutoCAD loads with the assembly. Ribbon tabs are hidden from the document event
+    /// in JalnelorCommands, not from here.
+    /// </summary>
+    public class JalnelorPlugin : IExtensionApplication
+    {
+        public void Initialize()
+        {
+        }
+
+        /// <summary>
+        /// Close few tabs in ribbon that are not active for TeamCAD
+        /// </summary>
+        private void RibCntrl_Initialized()
+        {
+            // Tab names are matched against AutomationName without regard to case, so the casing
+            // here does not need to match the ribbon.
+            List<string> tabsForClose = new List<string> { 
+                "PowerMenu", 
+                "AutoAREA (TA)", "AutoAREA (JER)", "AutoAREA (IL)", "AutoAREA (OLD)",
+                "GeoMAVAT", "GeoTAZAR", "GeoCADASTER", "TabaMAVAT", 
+                "Reshimot", "Tcplan", "Civil3DIL" 
+            };
+
+            foreach (RibbonTab RunTab in GetRibbonCtrl().Tabs)
+            {
+                string tabName = RunTab.AutomationName;
+
+                foreach (string name in tabsForClose)
+                {
+                    if (IsSameString(tabName, name))
+                    {
+                        // A tab that is already hidden is left untouched. Either way the inner
+                        // loop stops at the first matching name.
+                        if (RunTab.IsVisible == false)
+                            break;
+                        RunTab.IsVisible = false;
+                        break;
+                    }
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Compares the two strings after ToUpper, so "Open" and "OPEN" count as equal. Neither
+        /// argument may be null.
+        /// </summary>
+        private bool IsSameString(string str1, string str2)
+        {
+            bool result = false;
+            if (str1.ToUpper() == str2.ToUpper()) { result = true; }
+            return result;
+        }
+        private Editor GetEditor()
+        {
+            return AcAp.DocumentManager.MdiActiveDocument.Editor;
+        }
+        // Get ribbon control
+        private RibbonControl GetRibbonCtrl()
+        {
+            // This needs the ribbon palette set to exist already, so callers should only run once
+            // the ribbon has been created.
+            return RibbonServices.RibbonPaletteSet.RibbonControl;
+        }
+
+        public void Terminate()
+        {
+        }
+    }
+}
