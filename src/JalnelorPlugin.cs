@@ -11,13 +11,18 @@ using AcAp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 namespace TCADRIB
 {
     /// <summary>
-    /// Entry point AutoCAD loads with the assembly. Ribbon tabs are hidden from the document event
-    /// in JalnelorCommands, not from here.
+    /// Entry point AutoCAD loads with the assembly. Hides the listed ribbon tabs once the ribbon
+    /// exists; the document event in JalnelorCommands hides them when a drawing has opened.
     /// </summary>
     public class JalnelorPlugin : IExtensionApplication
     {
         public void Initialize()
         {
+            // At start-up AutoCAD loads the plug-in before the ribbon palette set is created.
+            if (RibbonServices.RibbonPaletteSet != null)
+                RibCntrl_Initialized();
+            else
+                RibbonServices.RibbonPaletteSetCreated += (sender, e) => RibCntrl_Initialized();
         }
 
         /// <summary>
