@@ -7,7 +7,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Ribbon;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Windows;
-using TCADRIB;
 using Xunit;
 using AcAp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
