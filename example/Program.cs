@@ -40,14 +40,14 @@ namespace TCADRIB.Example
             }
         }
 
-        // "OPEN name.dwg" ends a drawing's open, "(Name "a" "b")" calls a LISP function, and a
-        // bare word runs a command.
+        // "OPEN name.dwg" opens a drawing into a new document, "(Name "a" "b")" calls a LISP
+        // function, and a bare word runs a command.
         private static void Run(string line)
         {
             Match lisp = Regex.Match(line, @"^\(([^\s()]+)(.*)\)$");
             if (line.StartsWith("OPEN ", StringComparison.OrdinalIgnoreCase))
             {
-                AcAp.DocumentManager.MdiActiveDocument.EndOpen();
+                AcAp.DocumentManager.Open();
                 Console.WriteLine(line.Substring(5).Trim() + " opened.");
             }
             else if (lisp.Success)

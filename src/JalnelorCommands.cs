@@ -16,9 +16,10 @@ namespace TCADRIB
         [CommandMethod("EndOpenDocEvent")]
         public void AddDocEvent()
         {
-            // Subscribes only on the document active when the command runs. Other open documents
-            // get no handler.
+            // The active document's event fires only if its drawing is still opening. A drawing
+            // opened later gets a new document, whose drawing has opened once it is created.
             AcAp.DocumentManager.MdiActiveDocument.EndDwgOpen += AcDoc_EndDwgOpen;
+            AcAp.DocumentManager.DocumentCreated += (sender, e) => AcDoc_EndDwgOpen(sender, null);
         }
         private void AcDoc_EndDwgOpen(object sender, Autodesk.AutoCAD.ApplicationServices.DrawingOpenEventArgs e)
         {

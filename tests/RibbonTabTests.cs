@@ -59,6 +59,11 @@ namespace TCADRIB.Tests
             Assert.False(Tab("AutoAREA (TA)").IsVisible);
             Assert.False(Tab("Civil3DIL").IsVisible);
             Assert.True(Tab("Home").IsVisible);
+
+            // A drawing opened later comes in a new document.
+            Tab("PowerMenu").IsVisible = true;
+            AcAp.DocumentManager.Open();
+            Assert.False(Tab("PowerMenu").IsVisible);
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 // Stand-in for AutoCAD's .NET API, which these machines lack. It is not AutoCAD: it holds only the
-// types and members the plug-in calls, plus the few a host program needs to drive them (open a
-// document, end a drawing's open, create the ribbon with its tabs). Editor writes to the console,
-// which stands for AutoCAD's command line.
+// types and members the plug-in calls, plus the few a host program needs to drive them (set the
+// active document, open a drawing into a new one, create the ribbon with its tabs). Editor writes
+// to the console, which stands for AutoCAD's command line.
 using System;
 using System.Collections.Generic;
 
@@ -131,12 +131,36 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
     }
 
+    public class DocumentCollectionEventArgs : EventArgs
+    {
+        public DocumentCollectionEventArgs(Document document)
+        {
+            Document = document;
+        }
+
+        public Document Document { get; }
+    }
+
     /// <summary>
     /// The open documents; the host sets the active one.
     /// </summary>
     public class DocumentCollection
     {
         public Document MdiActiveDocument { get; set; }
+
+        public event EventHandler<DocumentCollectionEventArgs> DocumentCreated;
+
+        /// <summary>
+        /// Called by the host to open a drawing into a new document, which becomes the active one.
+        /// The drawing's open has ended before the document is announced as created.
+        /// </summary>
+        public void Open()
+        {
+            Document document = new Document();
+            document.EndOpen();
+            MdiActiveDocument = document;
+            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(document));
+        }
     }
 }
 
