@@ -131,16 +131,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
     }
 
-    public class DocumentCollectionEventArgs : EventArgs
-    {
-        public DocumentCollectionEventArgs(Document document)
-        {
-            Document = document;
-        }
-
-        public Document Document { get; }
-    }
-
     /// <summary>
     /// The open documents; the host sets the active one.
     /// </summary>
@@ -148,18 +138,16 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
         public Document MdiActiveDocument { get; set; }
 
-        public event EventHandler<DocumentCollectionEventArgs> DocumentCreated;
+        public event EventHandler DocumentCreated;
 
         /// <summary>
         /// Called by the host to open a drawing into a new document, which becomes the active one.
-        /// The drawing's open has ended before the document is announced as created.
+        /// Its drawing has opened by the time the document is announced as created.
         /// </summary>
         public void Open()
         {
-            Document document = new Document();
-            document.EndOpen();
-            MdiActiveDocument = document;
-            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(document));
+            MdiActiveDocument = new Document();
+            DocumentCreated?.Invoke(this, EventArgs.Empty);
         }
     }
 }
