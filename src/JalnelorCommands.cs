@@ -116,8 +116,7 @@ namespace TCADRIB
             if (args == null)
             {
                 ed.WriteMessage("\nIncorrect number of arguments.  Expected 1 parameter, received none\n");
-                result = false;
-                return result;
+                return false;
             }
 
             // Exactly two arguments are required. With one or three, the method stops before
@@ -127,8 +126,7 @@ namespace TCADRIB
                 ed.WriteMessage(
                     "\nRibbonTeamCAD - Incorrect number of arguments.  Expected two Strings " +
                     "- tab keyboard shortcut and open or close argument\n");
-                result = false;
-                return result;
+                return false;
             }
 
             string action = Convert.ToString(args.AsArray()[1].Value);
@@ -162,9 +160,7 @@ namespace TCADRIB
         }
         private bool IsSameString(string str1, string str2)
         {
-            bool result = false;
-            if (str1.ToUpper() == str2.ToUpper()) { result = true; }
-            return result;
+            return str1.ToUpper() == str2.ToUpper();
         }
     }
 }

@@ -65,9 +65,7 @@ namespace TCADRIB
         /// </summary>
         private bool IsSameString(string str1, string str2)
         {
-            bool result = false;
-            if (str1.ToUpper() == str2.ToUpper()) { result = true; }
-            return result;
+            return str1.ToUpper() == str2.ToUpper();
         }
         private Editor GetEditor()
         {
